@@ -13,8 +13,7 @@ static class Program
 
     static int Main(string[] args)
     {
-        // Juego does not exist yet: any type of the game's assembly will do.
-        Motor.Arrancar(typeof(Musica).Assembly);
+        Motor.Arrancar(typeof(Juego).Assembly);
         var entrada = args.Length > 0 ? new StreamReader(args[0]) : Console.In;
         string linea;
         while (!Motor.Cerrado && (linea = entrada.ReadLine()) != null)
