@@ -306,7 +306,7 @@ public class SemanaTests : ConJuego
         Motor.Boton("¡GIRAR!");
         Motor.Segundos(5f);
         Assert.True(Motor.Hay("¡A TRABAJAR!"));
-        Assert.True(J.avisos[J.avisos.Count - 1].texto.StartsWith("Ruleta: "));
+        Assert.StartsWith("Ruleta: ", J.avisos[J.avisos.Count - 1].texto);
         Motor.Boton("¡A TRABAJAR!");
         Motor.Cuadros(1);
         Assert.True(Motor.Hay("Ruleta  ") && !Motor.Hay("¡RULETA LISTA!"));
