@@ -16,14 +16,11 @@ namespace UnityEngine
 
     public static class Input
     {
-        internal static readonly HashSet<KeyCode> apretadas = new HashSet<KeyCode>(), bajadas = new HashSet<KeyCode>(), soltadas = new HashSet<KeyCode>();
+        internal static readonly HashSet<KeyCode> apretadas = new HashSet<KeyCode>(), bajadas = new HashSet<KeyCode>();
 
         public static bool GetKey(KeyCode key) => apretadas.Contains(key);
         public static bool GetKeyDown(KeyCode key) => bajadas.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => soltadas.Contains(key);
-        public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
-        public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
         public static Vector3 mousePosition { get; internal set; }
         public static Vector2 mouseScrollDelta { get; internal set; }
 

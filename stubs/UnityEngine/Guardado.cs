@@ -15,7 +15,6 @@ namespace UnityEngine
         sealed class Datos
         {
             public Dictionary<string, int> enteros { get; set; } = new Dictionary<string, int>();
-            public Dictionary<string, float> decimales { get; set; } = new Dictionary<string, float>();
             public Dictionary<string, string> textos { get; set; } = new Dictionary<string, string>();
         }
 
@@ -37,14 +36,11 @@ namespace UnityEngine
         }
 
         public static int GetInt(string key, int defaultValue = 0) => D.enteros.TryGetValue(key, out var v) ? v : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0f) => D.decimales.TryGetValue(key, out var v) ? v : defaultValue;
         public static string GetString(string key, string defaultValue = "") => D.textos.TryGetValue(key, out var v) ? v : defaultValue;
         public static void SetInt(string key, int value) { DeleteKey(key); D.enteros[key] = value; }
-        public static void SetFloat(string key, float value) { DeleteKey(key); D.decimales[key] = value; }
         public static void SetString(string key, string value) { DeleteKey(key); D.textos[key] = value; }
-        public static bool HasKey(string key) => D.enteros.ContainsKey(key) || D.decimales.ContainsKey(key) || D.textos.ContainsKey(key);
-        public static void DeleteKey(string key) { D.enteros.Remove(key); D.decimales.Remove(key); D.textos.Remove(key); }
-        public static void DeleteAll() => datos = new Datos();
+        public static bool HasKey(string key) => D.enteros.ContainsKey(key) || D.textos.ContainsKey(key);
+        public static void DeleteKey(string key) { D.enteros.Remove(key); D.textos.Remove(key); }
 
         public static void Save()
         {

@@ -18,7 +18,6 @@ namespace UnityEngine
         static List<Dibujo> dibujados = new List<Dibujo>();
         static readonly List<Event> eventos = new List<Event>();
         static Vector2 raton;   // top-left origin
-        static readonly HashSet<KeyCode> sueltas = new HashSet<KeyCode>();
 
         public static IReadOnlyList<Dibujo> Dibujados => dibujados;
         public static bool Cerrado => Application.cerrado;
@@ -26,7 +25,7 @@ namespace UnityEngine
         public static void Arrancar(Assembly juego, string archivoPreferencias = null)
         {
             Escena.Vaciar();
-            Input.apretadas.Clear(); Input.bajadas.Clear(); Input.soltadas.Clear(); sueltas.Clear();
+            Input.apretadas.Clear(); Input.bajadas.Clear();
             Input.mousePosition = Vector3.zero; Input.mouseScrollDelta = Vector2.zero;
             raton = new Vector2(0, 720);
             eventos.Clear(); dibujando = new List<Dibujo>(); dibujados = new List<Dibujo>();
@@ -117,7 +116,7 @@ namespace UnityEngine
         }
 
         static void Bajar(KeyCode k) { Input.apretadas.Add(k); Input.bajadas.Add(k); }
-        static void Soltar(KeyCode k) { Input.apretadas.Remove(k); sueltas.Add(k); }
+        static void Soltar(KeyCode k) => Input.apretadas.Remove(k);
 
         // One frame: time, Start, Update, audio, then OnGUI (one pass per input event, then Repaint).
         static void Cuadro()
@@ -129,8 +128,6 @@ namespace UnityEngine
             Time.realtimeSinceStartup += Paso;
             Time.frameCount++;
             Input.mousePosition = new Vector3(raton.x, Screen.height - raton.y, 0);
-            Input.soltadas.UnionWith(sueltas);
-            sueltas.Clear();
 
             var lista = Escena.componentes.OfType<MonoBehaviour>().ToArray();
             foreach (var mb in lista)
@@ -154,7 +151,6 @@ namespace UnityEngine
             dibujados = dibujando;
 
             Input.bajadas.Clear();
-            Input.soltadas.Clear();
             Input.mouseScrollDelta = Vector2.zero;
         }
     }

@@ -38,7 +38,6 @@ namespace UnityEngine
 
     public abstract class Collider2D : Behaviour
     {
-        public bool isTrigger { get; set; }
         public Vector2 offset { get; set; }
 
         internal Vector2 Centro
@@ -83,12 +82,6 @@ namespace UnityEngine
         {
             foreach (var c in Escena.componentes.ToArray())
                 if (c is Collider2D col && col.enabled && col.gameObject.activeInHierarchy) yield return col;
-        }
-
-        public static Collider2D OverlapPoint(Vector2 point)
-        {
-            foreach (var c in Vivos()) if (c.Toca(point, 0f)) return c;
-            return null;
         }
 
         public static Collider2D[] OverlapCircleAll(Vector2 point, float radius)

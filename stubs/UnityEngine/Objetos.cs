@@ -80,21 +80,7 @@ namespace UnityEngine
         public string tag { get; set; } = "Untagged";
         public Transform transform { get; }
         public GameObject gameObject => this;
-        public bool activeSelf => activo;
         public bool activeInHierarchy => activo && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
-
-        public void SetActive(bool value)
-        {
-            activo = value;
-            if (activeInHierarchy) Despertar();
-        }
-
-        void Despertar()
-        {
-            foreach (var c in lista.ToArray()) if (c is MonoBehaviour mb) mb.Despertar();
-            for (int i = 0; i < transform.childCount; i++)
-                if (transform.GetChild(i).gameObject.activeSelf) transform.GetChild(i).gameObject.Despertar();
-        }
 
         void Agregar(Component c)
         {

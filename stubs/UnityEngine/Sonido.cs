@@ -28,7 +28,6 @@ namespace UnityEngine
         public void Play() { if (clip == null) return; time = 0; sonando = true; pausado = false; }
         public void Pause() { if (sonando) pausado = true; sonando = false; }
         public void UnPause() { if (pausado) sonando = true; pausado = false; }
-        public void Stop() { sonando = pausado = false; time = 0; sueltos.Clear(); }
         public void PlayOneShot(AudioClip clip) => PlayOneShot(clip, 1f);
         public void PlayOneShot(AudioClip clip, float volumeScale) { if (clip != null) sueltos.Add(clip.length); }
 
