@@ -180,6 +180,7 @@ public class RuletaMarca : MonoBehaviour
                 tex.SetPixel(x, y, borde ? negro : rojo);
             }
         }
-        return Hecho(tex, new Vector2(0.5f, 0.5f));
+        // Pivot at the tip, so the tip sits at 0.91, just above the wheel's top edge.
+        return Hecho(tex, new Vector2(0.5f, 0f));
     }
 }
